@@ -17,7 +17,7 @@ public class LevelTests : GameTest
     [Fact]
     public void AStartShowsTheLevelCountsItAndAlternatesAds()
     {
-        string printed = Start("level 1", "level 1");
+        string printed = Start("level 1");
         Assert.Equal("level1_left", LeftPicture);
         Assert.Equal("level1_right", InGame.image02.GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal(10, PlayerPrefs.GetInt("rate"));
@@ -32,7 +32,7 @@ public class LevelTests : GameTest
     [Fact]
     public void AFindRevealsBothCirclesWithRisingPitchAndLightsTheNextStar()
     {
-        Start("level 1", "level 1");
+        Start("level 1");
         var stars = Find<CheckPressed>().stars.Select(s => s.GetComponent<SpriteRenderer>()).ToArray();
 
         string printed = Do(TapCircle(0));
@@ -52,7 +52,7 @@ public class LevelTests : GameTest
     [Fact]
     public void MissesCostHeartsFromTheLastAndTheThirdLoses()
     {
-        Start("level 1", "level 1", Miss);
+        Start("level 1", Miss);
         var hearts = Find<CheckPressed>().hearts.Select(h => h.GetComponent<SpriteRenderer>()).ToArray();
         Assert.Equal(new[] { true, true, false }, hearts.Select(h => h.enabled));
         Assert.Equal("(-6, -2.5, -2)", Named("Error mark").transform.position.ToString());
@@ -70,7 +70,7 @@ public class LevelTests : GameTest
     [Fact]
     public void TheFifthFindStoresTheLevelAndLoadsTheNext()
     {
-        Start("level 1", "level 1");
+        Start("level 1");
         Assert.DoesNotContain("Won", Do(FindAll.Take(4).ToArray()));
         string printed = Do(FindAll[4], "wait 3");
         Assert.Equal(1, PlayerPrefs.GetInt("1"));
@@ -95,7 +95,7 @@ public class LevelTests : GameTest
     [Fact]
     public void TheSixthStartAsksForARatingAndBlocksTapsUntilClosed()
     {
-        Start("level 1", "level 1", "press InGame.Retry", "press InGame.Retry", "press InGame.Retry", "press InGame.Retry");
+        Start("level 1", "press InGame.Retry", "press InGame.Retry", "press InGame.Retry", "press InGame.Retry");
         string printed = Do("press InGame.Retry");
         Assert.DoesNotContain("Heyzap banner", printed);
         Assert.DoesNotContain("UnityPlayerActivity", printed);
@@ -118,7 +118,7 @@ public class LevelTests : GameTest
     public void AfterThePromptEveryFifteenthStartAsksUntilRated()
     {
         PlayerPrefs.SetInt("rate", 0);
-        Start("level 1", "level 1");
+        Start("level 1");
         Do(Enumerable.Repeat("press InGame.Retry", 13).ToArray());
         Assert.False(InGame.ratePanel.activeSelf);
         Do("press InGame.Retry");
@@ -133,7 +133,7 @@ public class LevelTests : GameTest
     [Fact]
     public void AHintMarksTheFirstDifferenceNotFoundOneAtATime()
     {
-        Start("level 1", "level 1", TapCircle(0), "press InGame.Hint", "press InGame.Hint");
+        Start("level 1", TapCircle(0), "press InGame.Hint", "press InGame.Hint");
         GameObject first = Hints.Single();
         Assert.Equal(Level.circles[1].transform, first.transform.parent);
 
@@ -145,7 +145,7 @@ public class LevelTests : GameTest
     [Fact]
     public void NextLevelRetryAndHome()
     {
-        Start("level 1", "level 1", "press InGame.nextLevel");
+        Start("level 1", "press InGame.nextLevel");
         Assert.Equal("level2_left", LeftPicture);
         Assert.Contains("scene 1 loaded", Do("press InGame.Retry"));
         Assert.Equal("level2_left", LeftPicture);
