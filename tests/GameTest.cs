@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -40,6 +41,12 @@ public abstract class GameTest
     protected static string TapCircle(int i, bool copy = false) => Tap(-7.5f + 1.5f * i + (copy ? 8.7f : 0), 2 - i);
 
     protected static string Miss => Tap(-6, -2.5f);
+
+    /// <summary>The picture home shows for the selected level.</summary>
+    protected static string Preview => Find<Home>().imageOfCurrentLevel.GetComponent<Image>().sprite.name;
+
+    /// <summary>For each level button, whether its tick (passed) is on.</summary>
+    protected static bool[] Ticks => Find<Home>().levelsList.Select(b => b.GetComponentInChildren<TextMesh>().GetComponent<Image>().enabled).ToArray();
 
     protected static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 

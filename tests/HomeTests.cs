@@ -10,8 +10,6 @@ public class HomeTests : GameTest
 
     static float[] Scales => Find<Home>().levelsList.Select(b => b.transform.localScale.x).ToArray();
 
-    static bool[] Ticks => Find<Home>().levelsList.Select(b => b.GetComponentInChildren<TextMesh>().GetComponent<Image>().enabled).ToArray();
-
     [Fact]
     public void ChangeVolumeSwapsTheIconMutesAndStoresMusic()
     {
@@ -58,7 +56,7 @@ public class HomeTests : GameTest
         Assert.Equal(play, texts["play"]);
         Assert.Equal(3, globals.images01.Count);
         Assert.Equal(3, Find<Home>().levelsList.Count);
-        Assert.Equal("level1_left", Find<Home>().imageOfCurrentLevel.GetComponent<Image>().sprite.name);
+        Assert.Equal("level1_left", Preview);
     }
 
     [Fact]
@@ -120,6 +118,6 @@ public class HomeTests : GameTest
         Assert.Equal(new[] { true, true, false }, Ticks);
         Assert.False(Find<Home>().levelsList[0].GetComponentInChildren<Text>().enabled);
         Assert.Equal(new[] { 1, 1, 1.2f }, Scales);
-        Assert.Equal("level3_left", Find<Home>().imageOfCurrentLevel.GetComponent<Image>().sprite.name);
+        Assert.Equal("level3_left", Preview);
     }
 }

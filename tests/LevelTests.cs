@@ -89,7 +89,7 @@ public class LevelTests : GameTest
         Start("level 3", "level 3");
         Do(FindAll.Append("wait 4").ToArray());
 
-        Assert.True(Find<Home>().levelsList[2].GetComponentInChildren<TextMesh>().GetComponent<UnityEngine.UI.Image>().enabled);
+        Assert.True(Ticks[2]);
     }
 
     [Fact]

@@ -16,7 +16,7 @@ public class StartTests : GameTest
         Home home = Find<Home>();
         Assert.Equal(new[] { "1", "2", "3" }, home.levelsList.Select(b => b.GetComponentInChildren<Text>().text));
         Assert.Equal(new[] { 1.2f, 1, 1 }, home.levelsList.Select(b => b.transform.localScale.x));
-        Assert.Equal("level1_left", home.imageOfCurrentLevel.GetComponent<Image>().sprite.name);
+        Assert.Equal("level1_left", Preview);
     }
 
     [Fact]
@@ -33,7 +33,7 @@ public class StartTests : GameTest
         Start("level 2");
         Home home = Find<Home>();
         Assert.Equal(new[] { 1, 1.2f, 1 }, home.levelsList.Select(b => b.transform.localScale.x));
-        Assert.Equal("level2_left", home.imageOfCurrentLevel.GetComponent<Image>().sprite.name);
+        Assert.Equal("level2_left", Preview);
 
         Assert.Contains("scene 1 loaded", Do("level 2"));
         Assert.Equal("level2_left", Find<InGame>().image01.GetComponent<SpriteRenderer>().sprite.name);
