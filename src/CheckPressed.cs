@@ -51,8 +51,9 @@ public class CheckPressed : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
-            // Taps are ignored while a UI element is selected or the rate panel is up.
-            if (hit.collider != null && EventSystem.current.currentSelectedGameObject == null && !ingame.boolRateFase)
+            // Taps are ignored while a UI element is selected or the rate panel is up, and once the
+            // level is lost or won.
+            if (hit.collider != null && EventSystem.current.currentSelectedGameObject == null && !ingame.boolRateFase && lifes > 0 && counter < 5)
             {
                 if (hit.transform.tag == "Circle")
                 {

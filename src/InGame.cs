@@ -85,7 +85,10 @@ public class InGame : MonoBehaviour
         } else
         {
             // The banner is shown only when the rate prompt is not.
-            globals.GetComponent<AdsManager>().StartBanner();
+            if (globals)
+            {
+                globals.GetComponent<AdsManager>().StartBanner();
+            }
 
             ratePanelActive = false;
         }

@@ -42,10 +42,9 @@ public class Level : MonoBehaviour
 
     public void AddImages()
     {
-        for (int i = 0; i < imagesCanvas.Count; i++)
+        for (int i = imagesCanvas.Count - 1; i >= 0; i--)
         {
             imagesCanvas.RemoveAt(i);
-            imagesCanvas.Remove(imagesCanvas[i]);
         }
 
         foreach (GameObject image in GameObject.FindGameObjectsWithTag("Canvas"))

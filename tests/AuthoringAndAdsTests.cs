@@ -20,6 +20,7 @@ public class AuthoringAndAdsTests : GameTest
     {
         Start("level 2", "level 2");
         SpriteRenderer[] canvases = GameObject.FindGameObjectsWithTag("Canvas").Select(c => c.GetComponent<SpriteRenderer>()).ToArray();
+        Find<Level>().imagesCanvas.Add(canvases[1].gameObject); // one entry left from authoring
         for (int press = 0; press < 2; press++)
         {
             canvases[0].sprite = canvases[1].sprite = null;
