@@ -42,10 +42,7 @@ public class Level : MonoBehaviour
 
     public void AddImages()
     {
-        for (int i = imagesCanvas.Count - 1; i >= 0; i--)
-        {
-            imagesCanvas.RemoveAt(i);
-        }
+        imagesCanvas.Clear();
 
         foreach (GameObject image in GameObject.FindGameObjectsWithTag("Canvas"))
         {
