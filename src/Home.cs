@@ -103,12 +103,12 @@ public class Home : MonoBehaviour
         {
             levelsList[i].GetComponentInChildren<Text>().text = (i + 1).ToString();
 
-            int level = PlayerPrefs.GetInt((i + 1).ToString(), 0);
+            int passed = PlayerPrefs.GetInt((i + 1).ToString(), 0);
 
-            if (level == 1)
+            if (passed == 1)
             {
-                GameObject lockImage = levelsList[i].GetComponentInChildren<TextMesh>().gameObject;
-                lockImage.GetComponent<Image>().enabled = true;
+                GameObject passedImage = levelsList[i].GetComponentInChildren<TextMesh>().gameObject;
+                passedImage.GetComponent<Image>().enabled = true;
 
                 levelsList[i].GetComponentInChildren<Text>().enabled = false;
 
@@ -120,8 +120,8 @@ public class Home : MonoBehaviour
             }
             else
             {
-                GameObject lockImage = levelsList[i].GetComponentInChildren<TextMesh>().gameObject;
-                lockImage.GetComponent<Image>().enabled = false;
+                GameObject passedImage = levelsList[i].GetComponentInChildren<TextMesh>().gameObject;
+                passedImage.GetComponent<Image>().enabled = false;
 
                 levelsList[i].GetComponentInChildren<Text>().enabled = true;
             }
